@@ -19,6 +19,27 @@ namespace Xamarin.Forms
 		public Button editButton;
 		public Button buttonCreate;
 
+		public HybridWebViewPage(string uri)
+		{
+			PartialWebView = new HybridWebView { Uri = uri, IsVisible = false, VerticalOptions = LayoutOptions.FillAndExpand };
+			PartialWebView.RegisterAction(HandleJSMessage);
+			PartialWebView.RegisterStart(LoadingStart);
+			PartialWebView.RegisterError(HandleWebViewError);
+			PartialWebView.RegisterFinish(LoadingFinished);
+
+			saveButton = new Button { Text = "Save", IsVisible = false };
+			saveButton.Clicked += SaveButton_Clicked;
+			deleteButton = new Button { Text = "Delete", IsVisible = false };
+			editButton = new Button { Text = "Edit", IsVisible = false };
+			buttonCreate = new Button { Text = "Create", IsVisible = false };
+			var buttons = new StackLayout { Orientation = StackOrientation.Horizontal, Children = { saveButton, deleteButton, editButton, buttonCreate } };
+
+			NavigationDrawer = new SfNavigationDrawer();
+			NavigationDrawerHelper.SetupNavigationDrawer(this, new StackLayout { Children = { buttons, PartialWebView } }, ActivityIndicator);
+			ActivityIndicator.IsRunning = true;
+			ShowLoading();
+		}
+
 		/// <summary>
 		/// The native button clicks the form's own save button, and the reply comes back through
 		/// HandleJSMessage.
@@ -73,11 +94,11 @@ namespace Xamarin.Forms
 		/// </summary>
 		public virtual void HandleJSMessage(string data)
 		{
-			try
+			Device.BeginInvokeOnMainThread(() =>
 			{
-				// The parsing runs inside the queued delegate, so this catch only sees errors
-				// raised while queuing, not bad JSON.
-				Device.BeginInvokeOnMainThread(() =>
+				// The parsing runs here, on the main thread, so a bad message is caught and logged
+				// here too.
+				try
 				{
 					data = APIHelper.SantizeJsonString(data);
 					var values = JsonConvert.DeserializeObject<Dictionary<string, string>>(data);
@@ -86,7 +107,7 @@ namespace Xamarin.Forms
 						if (values["type"] == "Post")
 						{
 							// A Post message must carry "status" when "type" is Post, or the
-							// lookup throws inside the delegate.
+							// lookup throws and is logged below.
 							if (values["status"] == "success")
 							{
 								App.NavigationPage.Navigation.PopAsync(false);
@@ -111,14 +132,12 @@ namespace Xamarin.Forms
 						}
 
 					}
-				});
-			}
-
-			catch (Exception e)
-			{
-				Console.WriteLine("Error in HandleJSMessage" + e);
-			}
-
+				}
+				catch (Exception e)
+				{
+					Console.WriteLine("Error in HandleJSMessage" + e);
+				}
+			});
 
 			Device.BeginInvokeOnMainThread(() =>
 			{

@@ -8,6 +8,7 @@ using ZalsaRia.Android.Helpers;
 using System.Threading;
 using WebView = Android.Webkit.WebView;
 
+[assembly: ExportRenderer(typeof(HybridWebView), typeof(ZalsaRia.Android.CustomRenderers.HybridWebViewRenderer))]
 namespace ZalsaRia.Android.CustomRenderers
 {
     class CustomWebViewClient : WebViewClient
