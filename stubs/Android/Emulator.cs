@@ -14,7 +14,6 @@ using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
 using Android.Content.Res;
-using Android.OS;
 using Android.Util;
 using Android.Webkit;
 using Java.Interop;
@@ -59,7 +58,11 @@ namespace Android
 
         public WebView WebView
         {
-            get { return Tree(ShownPage, true).Select(e => renderers[e.Element]?.View).OfType<WebView>().First(); }
+            get
+            {
+                return Tree(ShownPage, true).Select(e => renderers[e.Element]?.View).OfType<WebView>().FirstOrDefault()
+                    ?? throw new ArgumentException("No web view is on the shown page");
+            }
         }
 
         public void Launch(Assembly app)
@@ -68,7 +71,7 @@ namespace Android
             Activity = (FormsAppCompatActivity)Activator.CreateInstance(activityType);
             Activity.ContentResolver = ContentResolver;
             Activity.Resources = new Resources { DisplayMetrics = DisplayMetrics };
-            Activity.Create(new Bundle());
+            Activity.Create(null);
             Step();
         }
 

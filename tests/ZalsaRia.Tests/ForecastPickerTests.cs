@@ -38,7 +38,7 @@ namespace ZalsaRia.Tests
         }
 
         [Fact]
-        public void ChooseForecastFillsTheColumnsFromTheApi()
+        public async Task ChooseForecastFillsTheColumnsFromTheApi()
         {
             using var api = new HttpListener();
             api.Prefixes.Add("http://localhost:5091/");
@@ -59,7 +59,7 @@ namespace ZalsaRia.Tests
 
             device.Tap("Choose Forecast");
 
-            answer.Wait();
+            await answer;
             Assert.Equal("Bearer", authorization.Trim());
             Assert.True(picker.IsOpen);
             Assert.Equal(new object[] { "2020", "2019" }, ForecastPicker.StaticYear);
