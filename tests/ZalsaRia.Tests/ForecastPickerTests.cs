@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Text;
 using System.Threading.Tasks;
+using Newtonsoft.Json;
 using Xamarin.Forms;
 using Xunit;
 using ZalsaRia.HelperClasses;
@@ -48,8 +49,7 @@ namespace ZalsaRia.Tests
             var answer = api.GetContextAsync().ContinueWith(t =>
             {
                 authorization = t.Result.Request.Headers["Authorization"];
-                var json = "{\"Forecasts\":[" + string.Join(",", new[] { "2019-5-3 AM", "2020-10-1 AM", "2020-9-12 AM", "2020-9-9 PM", "2020-9-9 AM" }
-                    .Select(f => f.Split('-', ' ')).Select(f => $"{{\"Year\":\"{f[0]}\",\"Month\":\"{f[1]}\",\"Day\":\"{f[2]}\",\"Forecast\":\"{f[3]}\"}}")) + "]}";
+                var json = JsonConvert.SerializeObject(new PickerData { Forecasts = Forecasts("2019-5-3 AM", "2020-10-1 AM", "2020-9-12 AM", "2020-9-9 PM", "2020-9-9 AM") });
                 var body = Encoding.UTF8.GetBytes(json);
                 t.Result.Response.OutputStream.Write(body, 0, body.Length);
                 t.Result.Response.Close();
