@@ -28,9 +28,9 @@ namespace ZalsaRia
 
             var home = new PageWithNav
             {
-                NavigationContent = new StackLayout { Children = { chooseForecastButton, openFormButton, forecastPicker } },
-                SiblingContent = PageWithNav.activityIndicator
+                NavigationContent = new StackLayout { Children = { chooseForecastButton, openFormButton, forecastPicker } }
             };
+            home.SiblingContent = home.activityIndicator;
             home.InitNavigationDrawer();
             MainPage = NavigationPage = new NavigationPage(home);
         }

@@ -79,8 +79,13 @@ namespace Xamarin.Forms.Platform.Android
 
         void IVisualElementRenderer.SetElement(VisualElement element)
         {
+            SetElement((TView)element);
+        }
+
+        public void SetElement(TView element)
+        {
             var oldElement = Element;
-            Element = (TView)element;
+            Element = element;
             OnElementChanged(new ElementChangedEventArgs<TView>(oldElement, Element));
         }
 

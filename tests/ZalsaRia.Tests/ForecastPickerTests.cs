@@ -88,7 +88,8 @@ namespace ZalsaRia.Tests
         [Theory]
         [InlineData("2020-7-9 PM", "2020-6-1 AM")]
         [InlineData("2020-6-17 PM", "2020-6-17 AM")]
-        public void PopulateCollectionMovesToTheNearestMonthAndDay(string chosen, string expected)
+        [InlineData("2018-6-17 PM", "2020-6-17 AM")]
+        public void PopulateCollectionMovesToTheNearestYearMonthAndDay(string chosen, string expected)
         {
             var picker = HomePicker(FormPageTests.Start());
             App.PickerData = new PickerData { Forecasts = Forecasts("2020-6-1 AM", "2020-6-17 AM", "2020-8-9 PM") };

@@ -1,9 +1,13 @@
+using System.Collections.Generic;
 using System.Linq;
 using Android;
+using Android.Webkit;
 using Xamarin.Forms;
 using Xunit;
 using ZalsaRia.Android;
+using ZalsaRia.Android.CustomRenderers;
 using ZalsaRia.Android.Helpers;
+using ZalsaRia.CustomControls;
 using ZalsaRia.HelperClasses;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -36,7 +40,7 @@ namespace ZalsaRia.Tests
             var home = Assert.IsType<PageWithNav>(device.ShownPage);
             Assert.Same(App.NavigationPage, Application.Current.MainPage);
             var grid = Assert.IsType<Grid>(home.Content);
-            Assert.Equal(new View[] { home.NavigationDrawer, PageWithNav.activityIndicator }, grid.Children);
+            Assert.Equal(new View[] { home.NavigationDrawer, home.activityIndicator }, grid.Children);
             var content = Assert.IsType<StackLayout>(home.NavigationDrawer.ContentView);
             Assert.Equal(new[] { "Choose Forecast", "Open Form" }, content.Children.OfType<Button>().Select(b => b.Text));
             Assert.IsType<ForecastPicker>(content.Children[2]);
@@ -146,6 +150,26 @@ namespace ZalsaRia.Tests
             device.Bridge("invokeError", "offline");
             device.Answer("Go Back");
             Assert.IsType<PageWithNav>(device.ShownPage);
+        }
+
+        [Fact]
+        public void RendererKeepsItsControlForANewElementAndSendsHttpErrorsToItsOwn()
+        {
+            Start();
+            var errors = new List<string>();
+            var first = new HybridWebView { Uri = Settings.BaseUrl };
+            var second = new HybridWebView { Uri = Settings.BaseUrl };
+            first.RegisterError(data => errors.Add("first " + data));
+            second.RegisterError(data => errors.Add("second " + data));
+            var reused = new HybridWebViewRenderer();
+            reused.SetElement(new HybridWebView { Uri = Settings.BaseUrl });
+            reused.SetElement(first);
+            new HybridWebViewRenderer().SetElement(second);
+
+            Assert.False(reused.Control.IsDisposed);
+            Assert.IsType<JSBridge>(reused.Control.JavascriptInterfaces["jsBridge"]);
+            reused.Control.Client.OnReceivedHttpError(reused.Control, null, new WebResourceResponse(404));
+            Assert.Equal(new[] { "first 404" }, errors);
         }
     }
 }

@@ -19,10 +19,10 @@ namespace ZalsaRia.Tests
             Assert.Same(page.NavigationDrawer, page.Content);
             Assert.Same(content, page.NavigationDrawer.ContentView);
             page.ShowLoading();
-            Assert.True(PageWithNav.activityIndicator.IsRunning && PageWithNav.activityIndicator.IsVisible);
+            Assert.True(page.activityIndicator.IsRunning && page.activityIndicator.IsVisible);
             page.HideLoading();
-            Assert.True(PageWithNav.activityIndicator.IsRunning);
-            Assert.False(PageWithNav.activityIndicator.IsVisible);
+            Assert.True(page.activityIndicator.IsRunning);
+            Assert.False(page.activityIndicator.IsVisible);
         }
 
         [Fact]

@@ -12,10 +12,9 @@ namespace Xamarin.Forms
         private SfNavigationDrawer NavigationDrawerInstance { get; set; }
 
         /// <summary>
-        /// Static, so each new page replaces the indicator that every other page instance refers
-        /// to.
+        /// Each page has its own indicator, made with the page.
         /// </summary>
-        public static ActivityIndicator activityIndicator { get; set; }
+        public ActivityIndicator activityIndicator { get; set; }
 
         public PageWithNav()
         {

@@ -125,6 +125,13 @@ namespace ZalsaRia.HelperClasses
             // Years are listed newest first; OrderByDescending here compares the year strings, not
             // numbers.
             var yearad = App.PickerData.Forecasts.OrderBy(x => int.Parse(x.Year)).Select(x => x.Year).Distinct().Select(x => x).OrderByDescending(x => x);
+            // Year not in the data: switch to the nearest year, the later one on a tie, because
+            // yearad is sorted newest first.
+            if (!yearad.Contains(year))
+            {
+                int minDistance = yearad.Min(n => Math.Abs(int.Parse(year) - int.Parse(n)));
+                year = yearad.First(n => Math.Abs(int.Parse(year) - int.Parse(n)) == minDistance);
+            }
             // Month and day lists follow the chosen year and month, sorted numerically and kept
             // distinct.
             var monthad = App.PickerData.Forecasts.Where(x => x.Year == year).OrderBy(x => int.Parse(x.Month)).Select(x => x.Month).Distinct().Select(x => x);

@@ -72,7 +72,10 @@ namespace ZalsaRia.Android.CustomRenderers
                 StaticWebView = null;
                 Control.RemoveJavascriptInterface("jsBridge");
                 e.OldElement.Cleanup();
-                Control.Dispose();
+                if (e.NewElement == null)
+                {
+                    Control.Dispose();
+                }
             }
             if (e.NewElement != null)
             {
@@ -104,7 +107,7 @@ namespace ZalsaRia.Android.CustomRenderers
 
         private void HandleError(string data)
         {
-            StaticWebView.InvokeError(data);
+            StaticWebView?.InvokeError(data);
         }
 
         private void InjectJS(string script)
@@ -130,6 +133,10 @@ namespace ZalsaRia.Android.CustomRenderers
                         response = r;
                         reset.Set();
                     }));
+                }
+                else
+                {
+                    reset.Set();
                 }
             });
             await Task.Run(() => reset.WaitOne());
@@ -218,7 +225,7 @@ namespace ZalsaRia.Android.CustomRenderers
             InjectJS(JavaScriptFunction);
         }
 
-        private static HybridWebView StaticWebView;
+        private HybridWebView StaticWebView;
 
         private static string JavaScriptFunction = $"function invokeCSharpAction(data){{jsBridge.invokeAction(data);}}; var bearerToken = '{HelperClasses.Settings.AccessToken}';";
 

@@ -33,7 +33,7 @@ namespace ZalsaRia.Android.Helpers
         public void InvokeStart(string data)
         {
             HybridWebViewRenderer hybridRenderer;
-            if (hybridWebViewRenderer != null && hybridWebViewRenderer.TryGetTarget(out hybridRenderer))
+            if (hybridWebViewRenderer != null && hybridWebViewRenderer.TryGetTarget(out hybridRenderer) && hybridRenderer.Element != null)
             {
                 hybridRenderer.Element.InvokeStart(data);
             }
@@ -44,7 +44,7 @@ namespace ZalsaRia.Android.Helpers
         public void InvokeError(string data)
         {
             HybridWebViewRenderer hybridRenderer;
-            if (hybridWebViewRenderer != null && hybridWebViewRenderer.TryGetTarget(out hybridRenderer))
+            if (hybridWebViewRenderer != null && hybridWebViewRenderer.TryGetTarget(out hybridRenderer) && hybridRenderer.Element != null)
             {
                 hybridRenderer.Element.InvokeError(data);
             }
@@ -66,7 +66,7 @@ namespace ZalsaRia.Android.Helpers
         public void InvokeFinish(string data)
         {
             HybridWebViewRenderer hybridRenderer;
-            if (hybridWebViewRenderer != null && hybridWebViewRenderer.TryGetTarget(out hybridRenderer))
+            if (hybridWebViewRenderer != null && hybridWebViewRenderer.TryGetTarget(out hybridRenderer) && hybridRenderer.Element != null)
             {
                 hybridRenderer.Element.InvokeFinish(data);
             }
