@@ -124,50 +124,50 @@ namespace ZalsaRia.HelperClasses
             string chosenTOD = chosenForecast[3].ToString();
             // Years are listed newest first; OrderByDescending here compares the year strings, not
             // numbers.
-            var yearad = App.PickerData.Forecasts.OrderBy(x => int.Parse(x.Year)).Select(x => x.Year).Distinct().Select(x => x).OrderByDescending(x => x);
+            var years = App.PickerData.Forecasts.OrderBy(x => int.Parse(x.Year)).Select(x => x.Year).Distinct().OrderByDescending(x => x);
             // Year not in the data: switch to the nearest year, the later one on a tie, because
-            // yearad is sorted newest first.
-            if (!yearad.Contains(year))
+            // years is sorted newest first.
+            if (!years.Contains(year))
             {
-                int minDistance = yearad.Min(n => Math.Abs(int.Parse(year) - int.Parse(n)));
-                year = yearad.First(n => Math.Abs(int.Parse(year) - int.Parse(n)) == minDistance);
+                int minDistance = years.Min(n => Math.Abs(int.Parse(year) - int.Parse(n)));
+                year = years.First(n => Math.Abs(int.Parse(year) - int.Parse(n)) == minDistance);
             }
             // Month and day lists follow the chosen year and month, sorted numerically and kept
             // distinct.
-            var monthad = App.PickerData.Forecasts.Where(x => x.Year == year).OrderBy(x => int.Parse(x.Month)).Select(x => x.Month).Distinct().Select(x => x);
-            var dayad = App.PickerData.Forecasts.Where(x => x.Year == year && x.Month == month).OrderBy(x => int.Parse(x.Day)).Select(x => x.Day).Distinct().Select(x => x);
+            var months = App.PickerData.Forecasts.Where(x => x.Year == year).OrderBy(x => int.Parse(x.Month)).Select(x => x.Month).Distinct();
+            var days = App.PickerData.Forecasts.Where(x => x.Year == year && x.Month == month).OrderBy(x => int.Parse(x.Day)).Select(x => x.Day).Distinct();
 
             string monthModified = month;
             // Day not found in that month: switch to the nearest month in the year. On a tie,
-            // First picks the earlier month, because monthad is sorted ascending; with month 5 and
+            // First picks the earlier month, because months is sorted ascending; with month 5 and
             // months 3 and 7 present, it chooses 3.
-            if (!dayad.Contains(day))
+            if (!days.Contains(day))
             {
-                int minDistance = monthad.Min(n => Math.Abs(int.Parse(month) - int.Parse(n)));
-                monthModified = monthad.First(n => Math.Abs(int.Parse(month) - int.Parse(n)) == minDistance);
-                dayad = App.PickerData.Forecasts.Where(x => x.Year == year && x.Month == monthModified)
-                    .OrderBy(x => int.Parse(x.Day)).Select(x => x.Day).Distinct().Select(x => x);
+                int minDistance = months.Min(n => Math.Abs(int.Parse(month) - int.Parse(n)));
+                monthModified = months.First(n => Math.Abs(int.Parse(month) - int.Parse(n)) == minDistance);
+                days = App.PickerData.Forecasts.Where(x => x.Year == year && x.Month == monthModified)
+                    .OrderBy(x => int.Parse(x.Day)).Select(x => x.Day).Distinct();
             }
 
-            var timeOfDayad = App.PickerData.Forecasts.Where(x => x.Year == year && x.Month == month && x.Day == day).Select(x => x.Forecast).Distinct();
+            var timesOfDay = App.PickerData.Forecasts.Where(x => x.Year == year && x.Month == month && x.Day == day).Select(x => x.Forecast).Distinct();
 
-            // dayad now lists the days of the substituted month, so the times of day are read
+            // days now lists the days of the substituted month, so the times of day are read
             // again for that month.
-            if (!dayad.Contains(day))
+            if (!days.Contains(day))
             {
-                timeOfDayad = App.PickerData.Forecasts.Where(x => x.Year == year && x.Month == monthModified && x.Day == day)
+                timesOfDay = App.PickerData.Forecasts.Where(x => x.Year == year && x.Month == monthModified && x.Day == day)
                     .Select(x => x.Forecast).Distinct();
             }
 
             string dayModified = day;
             // Time not offered on that day: move to the nearest day in the list, the earlier one
-            // on a tie, and read its times. Throws if dayad is empty.
-            if (!timeOfDayad.Contains(chosenTOD))
+            // on a tie, and read its times. Throws if days is empty.
+            if (!timesOfDay.Contains(chosenTOD))
             {
 
-                int minDistance = dayad.Min(n => Math.Abs(int.Parse(day) - int.Parse(n)));
-                dayModified = dayad.First(n => Math.Abs(int.Parse(day) - int.Parse(n)) == minDistance);
-                timeOfDayad = App.PickerData.Forecasts.Where(x => x.Year == year && x.Month == monthModified && x.Day == dayModified)
+                int minDistance = days.Min(n => Math.Abs(int.Parse(day) - int.Parse(n)));
+                dayModified = days.First(n => Math.Abs(int.Parse(day) - int.Parse(n)) == minDistance);
+                timesOfDay = App.PickerData.Forecasts.Where(x => x.Year == year && x.Month == monthModified && x.Day == dayModified)
                     .Select(x => x.Forecast).Distinct();
 
             }
@@ -179,29 +179,29 @@ namespace ZalsaRia.HelperClasses
             Month.Clear();
             Day.Clear();
             TOD.Clear();
-            if (yearad.Count() > 0)
+            if (years.Count() > 0)
             {
-                foreach (var value in yearad)
+                foreach (var value in years)
                 {
                     Year.Add(value);
                 }
-                if (monthad.Count() > 0)
+                if (months.Count() > 0)
                 {
-                    foreach (var value in monthad)
+                    foreach (var value in months)
                     {
                         Month.Add(value);
                     }
-                    if (dayad.Count() > 0)
+                    if (days.Count() > 0)
                     {
-                        foreach (var value in dayad)
+                        foreach (var value in days)
                         {
                             Day.Add(value);
                         }
-                        if (timeOfDayad.Count() > 0)
+                        if (timesOfDay.Count() > 0)
                         {
                             // False sorts before true, so times without "PM" come before those
                             // with it.
-                            foreach (var value in timeOfDayad.OrderBy(x => x.Contains("PM")))
+                            foreach (var value in timesOfDay.OrderBy(x => x.Contains("PM")))
                             {
                                 TOD.Add(value);
                             }
@@ -264,13 +264,13 @@ namespace ZalsaRia.HelperClasses
             App.ChosenForecast.Add(dayModified);
             // Falls back to the first time of day that the chosen date offers; First throws if
             // that date has no times.
-            if (timeOfDayad.Contains(chosenTOD))
+            if (timesOfDay.Contains(chosenTOD))
             {
                 App.ChosenForecast.Add(chosenTOD);
             }
             else
             {
-                App.ChosenForecast.Add(timeOfDayad.First());
+                App.ChosenForecast.Add(timesOfDay.First());
             }
             Console.WriteLine("Done PopulateCollection");
 
@@ -294,7 +294,7 @@ namespace ZalsaRia.HelperClasses
             Day.Clear();
             TOD.Clear();
             Console.WriteLine("chosenForecast is null:" + (chosenForecast == null));
-            Console.WriteLine("(chosenForecast as ObservableCollection<object>) is null:" + ((ObservableCollection<object>) chosenForecast == null));
+            Console.WriteLine("(chosenForecast as ObservableCollection<object>) is null:" + (chosenForecast == null));
             if (chosenForecast != null)
             {
                 if (chosenForecast.Count > 0)
