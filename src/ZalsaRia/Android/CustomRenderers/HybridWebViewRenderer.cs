@@ -69,7 +69,7 @@ namespace ZalsaRia.Android.CustomRenderers
 
             if (e.OldElement != null)
             {
-                StaticWebView = null;
+                CurrentWebView = null;
                 Control.RemoveJavascriptInterface("jsBridge");
                 e.OldElement.Cleanup();
                 if (e.NewElement == null)
@@ -79,7 +79,7 @@ namespace ZalsaRia.Android.CustomRenderers
             }
             if (e.NewElement != null)
             {
-                StaticWebView = Element;
+                CurrentWebView = Element;
                 Control.AddJavascriptInterface(new JSBridge(this), "jsBridge");
                 var baseUrl = new System.Uri(new System.Uri(Element.Uri).GetComponents(System.UriComponents.HttpRequestUrl, System.UriFormat.UriEscaped));
 
@@ -107,7 +107,7 @@ namespace ZalsaRia.Android.CustomRenderers
 
         private void HandleError(string data)
         {
-            StaticWebView?.InvokeError(data);
+            CurrentWebView?.InvokeError(data);
         }
 
         private void InjectJS(string script)
@@ -152,7 +152,6 @@ namespace ZalsaRia.Android.CustomRenderers
 
             webView.SetWebViewClient(webViewClient);
             webView.SetWebChromeClient(new WebChromeClient());
-            webView.SetWebViewClient(webViewClient);
             webView.Settings.JavaScriptCanOpenWindowsAutomatically = true;
 #if DEBUG
             WebView.SetWebContentsDebuggingEnabled(true);
@@ -186,8 +185,8 @@ namespace ZalsaRia.Android.CustomRenderers
         {
             if (Control != null && IsElementOrigin(Control.Url))
             {
-                string JavaScriptFunction = string.Format("var bearerToken = '{0}';", HelperClasses.Settings.AccessToken);
-                Control.LoadUrl(string.Format("javascript: {0}", JavaScriptFunction));
+                string bearerTokenScript = string.Format("var bearerToken = '{0}';", HelperClasses.Settings.AccessToken);
+                Control.LoadUrl(string.Format("javascript: {0}", bearerTokenScript));
             }
         }
 
@@ -220,12 +219,12 @@ namespace ZalsaRia.Android.CustomRenderers
             }
         }
 
-        private void sp()
+        private void InjectJavaScriptFunction()
         {
             InjectJS(JavaScriptFunction);
         }
 
-        private HybridWebView StaticWebView;
+        private HybridWebView CurrentWebView;
 
         private static string JavaScriptFunction = $"function invokeCSharpAction(data){{jsBridge.invokeAction(data);}}; var bearerToken = '{HelperClasses.Settings.AccessToken}';";
 
