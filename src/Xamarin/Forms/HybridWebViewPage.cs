@@ -59,7 +59,7 @@ namespace Xamarin.Forms
 			PartialWebView.IsVisible = false;
 			var retry = await DisplayAlert("Oops. Something went wrong!",
 				"Make sure you have an internet connection. Click Retry to try again", "Retry", "Go Back");
-			if (retry == true)
+			if (retry)
 			{
 				ShowLoading();
 				PartialWebView.Reload();
@@ -67,7 +67,8 @@ namespace Xamarin.Forms
 			else
 			{
 				await App.NavigationPage.Navigation.PopAsync(false);
-			}		}
+			}
+		}
 
 		public void LoadingStart(string data)
 		{

@@ -1,4 +1,3 @@
-using ZalsaRia.HelperClasses;
 using System;
 using System.Threading.Tasks;
 using Syncfusion.SfNavigationDrawer.XForms;
@@ -22,8 +21,7 @@ namespace ZalsaRia.HelperClasses
         {
             Device.BeginInvokeOnMainThread(() =>
             {
-                var pageType = page.GetType();
-                Console.WriteLine("Page: " + pageType.Name);
+                Console.WriteLine("Page: " + page.GetType().Name);
                 Console.WriteLine("Started nav drawer helper");
 
                 Console.WriteLine("Started nav drawer helper set contentview");
@@ -55,8 +53,7 @@ namespace ZalsaRia.HelperClasses
         /// </summary>
         public static async Task<bool> SetupNavigationDrawer(HybridWebViewPage page, View contentView, bool test)
         {
-            var pageType = page.GetType();
-            Console.WriteLine("Page: " + pageType.Name);
+            Console.WriteLine("Page: " + page.GetType().Name);
             Console.WriteLine("Started nav drawer helper");
 
             Console.WriteLine("Started nav drawer helper set contentview");
@@ -75,14 +72,12 @@ namespace ZalsaRia.HelperClasses
         /// Builds a new drawer every time, with no header or footer height, and returns it to the
         /// caller. No toolbar items are shown, unlike the HybridWebViewPage overloads.
         /// </summary>
-        public static Syncfusion.SfNavigationDrawer.XForms.SfNavigationDrawer SetupNavigationDrawer(PageWithNav page, View contentView, View additionalElement = null)
+        public static SfNavigationDrawer SetupNavigationDrawer(PageWithNav page, View contentView, View additionalElement = null)
         {
 
-            var pageType = page.GetType();
-            Console.WriteLine("Page: " + pageType.Name);
+            Console.WriteLine("Page: " + page.GetType().Name);
             Console.WriteLine("Started nav drawer helper");
-            Syncfusion.SfNavigationDrawer.XForms.SfNavigationDrawer navigationDrawer =
-            new SfNavigationDrawer();
+            SfNavigationDrawer navigationDrawer = new SfNavigationDrawer();
             navigationDrawer.VerticalOptions = LayoutOptions.FillAndExpand;
             navigationDrawer.DrawerHeaderHeight = 0;
 
